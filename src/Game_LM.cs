@@ -134,9 +134,9 @@ public class Game_LM : MonoBehaviour {
         source.pitch = pitch;
         source.volume = volume;
         source.PlayOneShot(clip);
-        // Kept for 1.5x the clip length, which leaves room for the slowed pitch. At pitch 0.5 a
-        // clip plays for twice its length, so playback can be cut short.
-        Destroy(go, clip.length * 1.5f);
+        // Kept for as long as the clip plays: its length divided by the pitch, so at pitch 0.5 twice
+        // its length.
+        Destroy(go, clip.length / pitch);
     }
 
     void LoadStats() {
@@ -165,8 +165,8 @@ public class Game_LM : MonoBehaviour {
     public void Win() {
     	// Only the first outcome counts. A later Win or Loose is ignored until the scene reloads.
     	if(gameState == GameState.normal) {
-            // Stores levelID + 1 even when that is lower than a previously saved value.
-            PlayerPrefs.SetInt("maxOpenedLevel", levelID + 1);
+            // Keeps the higher value, so a replay of an earlier level locks nothing.
+            PlayerPrefs.SetInt("maxOpenedLevel", System.Math.Max(levelID + 1, PlayerPrefs.GetInt("maxOpenedLevel")));
             PlayerPrefs.Save();
     		HUD_LM.main.ShowWinScreen(true);
             gameState = GameState.win;
