@@ -97,6 +97,8 @@ namespace UnityEngine {
 		internal static readonly List<GameObject> scene = new List<GameObject>();
 		internal readonly List<Component> components = new List<Component>();
 		internal bool kept;
+		// False for a prefab.
+		readonly bool inScene;
 		public string tag = "Untagged";
 		public int layer;
 		public bool activeSelf { get; internal set; } = true;
@@ -107,6 +109,7 @@ namespace UnityEngine {
 
 		GameObject(string name, bool inScene, Type[] types) {
 			this.name = name;
+			this.inScene = inScene;
 			if(inScene) {
 				scene.Add(this);
 			}
@@ -129,7 +132,7 @@ namespace UnityEngine {
 		}
 
 		public bool activeInHierarchy {
-			get { return activeSelf && scene.Contains(this) && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
+			get { return activeSelf && inScene && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
 		}
 
 		public Component AddComponent(Type type) {
