@@ -8,15 +8,15 @@ public static class MarketURIOpen
 {
     public static void OpenURI(string url)
     {
-        AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");
-        AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject>("parse", url);
+        using AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");
+        using AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject>("parse", url);
 
-        AndroidJavaClass intentClass = new AndroidJavaClass("android.content.Intent");
-        AndroidJavaObject intentObject = new AndroidJavaObject
+        using AndroidJavaClass intentClass = new AndroidJavaClass("android.content.Intent");
+        using AndroidJavaObject intentObject = new AndroidJavaObject
             ("android.content.Intent", intentClass.GetStatic<string>("ACTION_VIEW"), uriObject);
 
-        AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
+        using AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        using AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
         currentActivity.Call("startActivity", intentObject);
     }
 

@@ -3,7 +3,7 @@
 using System;
 
 namespace UnityEngine {
-	public class AndroidJavaObject {
+	public class AndroidJavaObject : IDisposable {
 		readonly string className;
 		readonly object[] args;
 
@@ -23,6 +23,10 @@ namespace UnityEngine {
 
 		public T CallStatic<T>(string methodName, params object[] args) {
 			return (T)(object)new AndroidJavaObject(className + "." + methodName, args);
+		}
+
+		// No Java reference stands behind the object, so there is nothing to release.
+		public void Dispose() {
 		}
 
 		public override string ToString() {
