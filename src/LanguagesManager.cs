@@ -196,16 +196,16 @@ public class LanguagesManager : MonoBehaviour {
 
 	public string SetUpCoinsText(int value) {
 		// Groups digits in threes from the right with dots. Example: 1234567 becomes "1.234.567".
-		// A negative value is grouped with its sign, for example -123 becomes ".-123".
-		string fur = value.ToString(), re = string.Empty;
-		for(int i = fur.Length-1; i >= 0; i--) {
-			if(i != fur.Length-1 && ((fur.Length-1) - i) % 3 == 0) {
-				re = "." + re;
+		// A negative value is grouped with its sign, for example -123 becomes "-.123".
+		string digits = value.ToString(), grouped = string.Empty;
+		for(int i = digits.Length-1; i >= 0; i--) {
+			if(i != digits.Length-1 && ((digits.Length-1) - i) % 3 == 0) {
+				grouped = "." + grouped;
 			}
-			re = fur[i] + re;
+			grouped = digits[i] + grouped;
 		}
 
-		return re;
+		return grouped;
 	}
 
 	public string GetValueByKey(string key) {
